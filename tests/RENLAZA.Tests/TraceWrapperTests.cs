@@ -2,13 +2,14 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Threading;
 using RENLAZA.Properties;
 using Xunit;
 
 namespace RENLAZA.Tests
 {
-    // Trace.Listeners and ColorfullConsoleTraceListener.level are process-wide, so every test
-    // stays in this one class, which xunit runs one test at a time.
+    // Trace.Listeners is process-wide, so every test stays in this one class, which xunit runs
+    // one test at a time.
     public class TraceWrapperTests : IDisposable
     {
         StringWriter _output = new StringWriter();
@@ -73,6 +74,48 @@ namespace RENLAZA.Tests
             }
 
             Assert.EndsWith("<1> to the console" + Environment.NewLine, written.ToString());
+        }
+
+        // Counts the lines whose level number differs from the level the console listener would colour them by.
+        class LevelCheckListener : TraceListener
+        {
+            public int Mismatches;
+
+            public override void Write(string message)
+            {
+            }
+
+            public override void WriteLine(string message)
+            {
+                if (!message.Contains("<" + (int) ColorfullConsoleTraceListener.level + ">"))
+                {
+                    Mismatches++;
+                }
+            }
+        }
+
+        [Fact]
+        public void ConsoleListenerColoursEachLineByItsOwnLevelAcrossThreads()
+        {
+            LevelCheckListener listener = new LevelCheckListener();
+            Trace.Listeners.Add(listener);
+            TraceWrapper log = new TraceWrapper("Threads", TraceLevel.Verbose);
+            Thread other = new Thread(() => { for (int i = 0; i < 10000; i++) log.Debug("other"); });
+            try
+            {
+                other.Start();
+                for (int i = 0; i < 10000; i++)
+                {
+                    log.Error("this");
+                }
+                other.Join();
+            }
+            finally
+            {
+                Trace.Listeners.Remove(listener);
+            }
+
+            Assert.Equal(0, listener.Mismatches);
         }
 
         [Fact]

@@ -4,7 +4,9 @@ namespace System.Diagnostics
 {
     internal class ColorfullConsoleTraceListener : ConsoleTraceListener
     {
-        // Set by TraceWrapper.Log to the level of the message it is about to write.
+        // Set by TraceWrapper.Log to the level of the message it is about to write. Each thread has
+        // its own, as Trace calls the listeners on the thread that logs.
+        [ThreadStatic]
         public static TraceLevel level;
 
         public ColorfullConsoleTraceListener()

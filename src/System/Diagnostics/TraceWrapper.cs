@@ -200,8 +200,8 @@ namespace System.Diagnostics
             // is written as its number (Error 1, Warning 2, Info 3, Verbose 4). Warning with
             // prefix "Setup: " and message "disk low" ends in "<2> Setup: disk low".
             builder.AppendFormat("{0:s} <{1}> {2}{3}", DateTime.UtcNow, (int) traceLevel, _prefix, message);
-            // This static field is assigned before Trace.WriteLine, so it holds this message's
-            // level during the write. It is shared by every instance.
+            // This thread-static field is assigned before Trace.WriteLine, so it holds this message's
+            // level during the write. It is shared by every instance on this thread.
             ColorfullConsoleTraceListener.level = traceLevel;
             Trace.WriteLine(builder.ToString());
 
