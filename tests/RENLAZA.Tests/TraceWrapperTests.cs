@@ -34,7 +34,7 @@ namespace RENLAZA.Tests
         [Fact]
         public void WritesTimestampLevelPrefixAndMessage()
         {
-            TraceWrapper log = new TraceWrapper("Job1", TraceLevel.Verbose);
+            TraceWrapper log = new TraceWrapper("Format", TraceLevel.Verbose);
             log.Prefix = "Setup: ";
 
             log.Warn("disk low");
@@ -65,7 +65,7 @@ namespace RENLAZA.Tests
             Trace.Listeners.Add(listener);
             try
             {
-                new TraceWrapper("Job3", TraceLevel.Info).Error("to the console");
+                new TraceWrapper("Console", TraceLevel.Info).Error("to the console");
             }
             finally
             {
@@ -126,7 +126,7 @@ namespace RENLAZA.Tests
             Trace.Listeners.Add(listener);
             try
             {
-                TraceWrapper log = new TraceWrapper("Job4", TraceLevel.Info);
+                TraceWrapper log = new TraceWrapper("Close", TraceLevel.Info);
                 log.Info("buffered");
                 log.Close();
             }
